@@ -1,0 +1,81 @@
+using System.Collections.Immutable;
+using System.Composition;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.CodeAnalysis;
+using Microsoft.CodeAnalysis.CodeFixes;
+using Microsoft.CodeAnalysis.CodeActions;
+using Microsoft.CodeAnalysis.Editing;
+using Microsoft.CodeAnalysis.CSharp;
+using System.Linq;
+using Microsoft.CodeAnalysis.CSharp.Syntax;
+using Microsoft.CodeAnalysis.CSharp.Extensions;
+
+namespace Peltaren.Custom_Methods.Code_Fix
+{
+    [ExportCodeFixProvider(LanguageNames.CSharp, Name = nameof(PostbackCodeFix)), Shared]
+    public class PostbackCodeFix : CodeFixProvider
+    {
+        public const string title = nameof(PostbackCodeFix); 
+
+        /// <summary>
+        /// Must equal the analyzer's diagnostic id, otherwise the fix never shows.
+        /// </summary>
+        public sealed override ImmutableArray<string> FixableDiagnosticIds => ImmutableArray.Create("PostBackAnalyzer");
+
+        public sealed override FixAllProvider GetFixAllProvider() => WellKnownFixAllProviders.BatchFixer;
+        
+        public sealed override async Task RegisterCodeFixesAsync(CodeFixContext context)
+        {
+            var tree = await context.Document.GetSyntaxRootAsync(context.CancellationToken).ConfigureAwait(false);
+            var diagnostic = context.Diagnostics.First();
+            // Takes the innermost identifier at the diagnostic start; First throws if none
+            // encloses it.
+            var token = tree.FindToken(diagnostic.Location.SourceSpan.Start).Parent.AncestorsAndSelf(true).OfType<IdentifierNameSyntax>().First();
+
+            context.RegisterCodeFix(CodeAction.Create(title, c => PostBack(context.Document, token, c), title), diagnostic);
+        }
+
+        async Task<Solution> PostBack(Document document, IdentifierNameSyntax declaration, CancellationToken c)
+        {
+            SyntaxNode root = await document.GetSyntaxRootAsync(c);
+            SyntaxToken token = declaration.Identifier;
+            string name = token.ValueText;
+            SyntaxNode newRoot = root;
+            if (name.Equals("IsPostBack"))
+            {
+                // The qualified form is matched by its exact source text, so spacing or a
+                // different receiver falls to the else branch.
+                if(((object)declaration.Parent).ToString().Equals("Page.IsPostBack"))
+                {
+                    var memberPostback = (declaration.Parent as MemberAccessExpressionSyntax);
+                    var Newname = ("RequestHelper");
+                    // Replacing the whole receiver text with the helper name gives just
+                    // "RequestHelper", e.g. "Page.IsPostBack" becomes
+                    // "RequestHelper.IsPostBack()".
+                    IdentifierNameSyntax helperName = SyntaxFactory.IdentifierName(((object)memberPostback.Expression).ToString().Replace(((object)memberPostback.Expression).ToString(),
+                        string.Format("{0}", new object[] { Newname })));
+                    // The parentheses are folded into the identifier text, so the result prints as
+                    // a call but parses as a name until the document is reparsed.
+                    var reverseCharIdentifier = SyntaxFactory.MemberAccessExpression(SyntaxKind.SimpleMemberAccessExpression, helperName, SyntaxFactory.IdentifierName("IsPostBack()"));
+                    // The whole member access is replaced, not only the identifier, so the "Page"
+                    // receiver disappears.
+                    newRoot = root.ReplaceNode(memberPostback, reverseCharIdentifier);
+                }
+                else
+                {
+                    var Newname = ("RequestHelper");
+                    // A bare "IsPostBack" turns into "RequestHelper", which then gets
+                    // ".IsPostBack()" appended.
+                    IdentifierNameSyntax helperName = SyntaxFactory.IdentifierName(((object)declaration).ToString().Replace(name,
+                        string.Format("{0}", new object[] { Newname })));
+                    var reverseCharIdentifier = SyntaxFactory.MemberAccessExpression(SyntaxKind.SimpleMemberAccessExpression, helperName, SyntaxFactory.IdentifierName("IsPostBack()"));
+                    newRoot = root.ReplaceNode(declaration, reverseCharIdentifier);
+                }
+            }
+            var model = await document.GetSemanticModelAsync(c);
+            var symbol = document.Project.Solution;
+            return document.WithSyntaxRoot(newRoot).Project.Solution;
+        }
+    }
+}

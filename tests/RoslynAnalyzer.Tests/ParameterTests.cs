@@ -1,5 +1,3 @@
-using System.Linq;
-
 using CodingRules.CSharp.Analyzerers;
 using CodingRules.CSharp.Code_Fix;
 
@@ -12,11 +10,10 @@ namespace RoslynAnalyzer.Tests
         [Fact]
         public void ReportsCasingAndCompoundWordsOncePerName()
         {
-            var diagnostics = Run.Analyzer(new ParameterAnalyzer(), "class C { void M(int Count, int Id, int count) { } }");
+            var source = "class C { void M(int Count, int Id, int count) { } }";
 
-            Assert.Equal(new[] { "Parameter", "ParameterCompoundWords" }, diagnostics.Select(d => d.Id));
-            Assert.Equal("Parameter 'Count' must start with a lowercase letter", diagnostics[0].GetMessage());
-            Assert.Equal("Count", diagnostics[0].Location.SourceTree.GetText().ToString(diagnostics[0].Location.SourceSpan));
+            Assert.Equal(new[] { "Parameter Count", "ParameterCompoundWords Id" }, Run.Reported(new ParameterAnalyzer(), source));
+            Assert.Equal("Parameter 'Count' must start with a lowercase letter", Run.Analyzer(new ParameterAnalyzer(), source)[0].GetMessage());
         }
 
         [Theory]

@@ -30,6 +30,16 @@ namespace RoslynAnalyzer.Tests
         }
 
         /// <summary>
+        /// Each diagnostic as its id and the source text it is reported on.
+        /// </summary>
+        public static string[] Reported(DiagnosticAnalyzer analyzer, string source)
+        {
+            return Analyzer(analyzer, source)
+                .Select(d => d.Id + " " + d.Location.SourceTree.GetText().ToString(d.Location.SourceSpan))
+                .ToArray();
+        }
+
+        /// <summary>
         /// Applies the fix to the first diagnostic with the given id and returns the changed text.
         /// </summary>
         public static string Fix(DiagnosticAnalyzer analyzer, CodeFixProvider fix, string source, string id)

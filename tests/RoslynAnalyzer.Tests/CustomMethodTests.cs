@@ -27,6 +27,7 @@ namespace RoslynAnalyzer.Tests
 
             Assert.Equal(new[] { "CallBackAnalyzer IsCallback", "CallBackAnalyzer IsCallback" }, Run.Reported(new CallBackAnalyzer(), source));
             Assert.Equal(source.Replace("a = Page.IsCallback", "a = RequestHelper.IsCallback()"), Run.Fix(new CallBackAnalyzer(), new CallBackCodeFix(), source, "CallBackAnalyzer"));
+            Assert.Equal("class C { bool M() { return RequestHelper.IsCallback(); } }", Run.Fix(new CallBackAnalyzer(), new CallBackCodeFix(), "class C { bool M() { return Page\n.IsCallback; } }", "CallBackAnalyzer"));
         }
 
         [Fact]
@@ -65,6 +66,7 @@ namespace RoslynAnalyzer.Tests
 
             Assert.Equal(new[] { "PostBackAnalyzer IsPostBack" }, Run.Reported(new PostBackAnalyzer(), source));
             Assert.Equal(source.Replace("(IsPostBack", "(RequestHelper.IsPostBack()"), Run.Fix(new PostBackAnalyzer(), new PostbackCodeFix(), source, "PostBackAnalyzer"));
+            Assert.Equal("class C { bool M() { return RequestHelper.IsPostBack(); } }", Run.Fix(new PostBackAnalyzer(), new PostbackCodeFix(), "class C { bool M() { return Page\n.IsPostBack; } }", "PostBackAnalyzer"));
         }
 
         [Fact]

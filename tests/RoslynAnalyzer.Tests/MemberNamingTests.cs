@@ -49,7 +49,8 @@ namespace RoslynAnalyzer.Tests
         [InlineData("int", "id", "ID", "PublicPropertyCompoundWord")]
         [InlineData("bool", "id", "IsID", "PublicPropertyCompoundWord")]
         [InlineData("bool", "Active", "IsActive", "BoolPublicProperty")]
-        [InlineData("int", "count", "Count", "PublicProperty")]
+        [InlineData("bool", "isActive", "IsActive", "BoolPublicProperty")]
+        [InlineData("int", "maxCount", "MaxCount", "PublicProperty")]
         public void PublicPropertyFixRenamesPropertyAndUses(string type, string name, string fixedName, string id)
         {
             var source = "class C { public " + type + " " + name + " { get; set; } object Get() { return " + name + "; } }";

@@ -58,7 +58,7 @@ namespace RoslynAnalyzer.Tests
             var source = "namespace myCompany.Tools { class C { } } namespace Good.inner { class D { myCompany.Tools.C c; } }";
 
             Assert.Equal(new[] { "Namespace myCompany", "Namespace inner" }, Run.Reported(new NamespaceAnalyzer(), source));
-            Assert.Equal(source.Replace("myCompany", "Mycompany"), Run.Fix(new NamespaceAnalyzer(), new NamespaceCodeFixProvider(), source, "Namespace"));
+            Assert.Equal(source.Replace("myCompany", "MyCompany"), Run.Fix(new NamespaceAnalyzer(), new NamespaceCodeFixProvider(), source, "Namespace"));
         }
     }
 }

@@ -60,9 +60,8 @@ namespace CodingRules.CSharp.Code_Fix
 		private async Task<Solution> UpperFirst(Document document, SyntaxToken declaration, CancellationToken cancellationToken)
 		{
 			var name = declaration.ValueText;
-			// Upper-cases the first letter and lower-cases the rest, so "myCompany" becomes
-			// "Mycompany", not "MyCompany".
-			var lowerName = char.ToUpper(name[0]) + name.Substring(1).ToLower();
+			// Upper-cases the first letter and keeps the rest, so "myCompany" becomes "MyCompany".
+			var lowerName = char.ToUpper(name[0]) + name.Substring(1);
 		    var newName = string.Format("{0}", lowerName);
             
 		    var sem = (await document.GetSemanticModelAsync(cancellationToken));

@@ -58,18 +58,17 @@ namespace CodingRules.CSharp.Code_Fix
             var text = declaration.ValueText;
             string updateName = "";
             char fUpper = char.ToUpper(text[0]);
-            // This is the Pascal fallback: the first character is upper-cased and all the rest
-            // lowered, so "maxCount" becomes "Maxcount". Inner capitals of compound words are kept
-            // only through the switches below.
-            string restLower = fUpper + text.Substring(1).ToLower();
+            // This is the Pascal fallback: the first character is upper-cased and the rest kept,
+            // so "maxCount" becomes "MaxCount".
+            string restLower = fUpper + text.Substring(1);
 
 
-            // The boolean branch is chosen by text: the declaring node's full text, trivia
-            // included, must contain "bool". The property's type symbol is not consulted.
-            if (declaration.Parent.ToFullString().Contains("bool"))
+            // The boolean branch is chosen by the property's type, as the analyzer chooses it.
+            var property = (IPropertySymbol)(await document.GetSemanticModelAsync(cancellationToken)).GetDeclaredSymbol(declaration.Parent, cancellationToken);
+            if (property.Type.SpecialType == SpecialType.System_Boolean)
             {
                 // Known compound words in any listed spelling map straight to the final name. In
-                // this branch that name mostly carries the "Is" prefix, so "userName" becomes
+                // this branch that name carries the "Is" prefix, so "userName" becomes
                 // "IsUserName".
                 switch (text)
                 {
@@ -92,7 +91,7 @@ namespace CodingRules.CSharp.Code_Fix
                     case "EMail":
                     case "email":
                     case "IsEmail":
-                        updateName = "Email";
+                        updateName = "IsEmail";
                         break;
                     case "EndPoint":
                     case "endpoint":
@@ -107,7 +106,7 @@ namespace CodingRules.CSharp.Code_Fix
                     case "Filename":
                     case "fileName":
                     case "filename":
-                        updateName = "FileName";
+                        updateName = "IsFileName";
                         break;
                     case "HashTable":
                     case "hashtable":
@@ -169,9 +168,11 @@ namespace CodingRules.CSharp.Code_Fix
                 }
                 if (updateName == "")
                 {
-                    // Only names that do not contain "Is" (case-sensitive, anywhere in the name)
-                    // get the prefix plus the Pascal fallback, so "active" becomes "IsActive".
-                    if (!text.Contains("Is"))
+                    // Only names whose Pascal fallback does not contain "Is" (case-sensitive,
+                    // anywhere in the name) get the prefix, so "active" becomes "IsActive" and
+                    // "isActive" becomes "IsActive".
+                    updateName = restLower;
+                    if (!restLower.Contains("Is"))
                     {
                         updateName = string.Format("Is{0}", restLower);
                     }

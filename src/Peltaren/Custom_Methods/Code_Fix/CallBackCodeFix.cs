@@ -72,8 +72,8 @@ namespace Peltaren.Custom_Methods.Code_Fix
             //If the identifier refers to IsCallback
             if (name.Contains("IsCallback"))
             {
-                //if node contains page object
-                if(declaration.Parent.ToString().Equals("Page.IsCallback"))
+                //if the identifier is the name of a member access such as Page.IsCallback
+                if((declaration.Parent as MemberAccessExpressionSyntax)?.Name == declaration)
                 {
                     // Get the Access Expression
                     var memberAccessNode1 = declaration.Parent as MemberAccessExpressionSyntax;
@@ -81,7 +81,7 @@ namespace Peltaren.Custom_Methods.Code_Fix
                     // "IsCallback" both end up calling "RequestHelper.IsCallback()".
                     namespaceName = "RequestHelper";
                     // Replacing the expression text with itself mapped to the helper name always
-                    // produces "RequestHelper", so "Page" is dropped no matter what it held.
+                    // produces "RequestHelper", so the receiver is dropped no matter what it held.
                     var pageIdentifierName = SyntaxFactory
                                             .IdentifierName($@"{memberAccessNode1.Expression.ToString().Replace(memberAccessNode1.Expression.ToString(), $@"{namespaceName}")}");
 

@@ -44,9 +44,9 @@ namespace Peltaren.Custom_Methods.Code_Fix
             SyntaxNode newRoot = root;
             if (name.Equals("IsPostBack"))
             {
-                // The qualified form is matched by its exact source text, so spacing or a
-                // different receiver falls to the else branch.
-                if(((object)declaration.Parent).ToString().Equals("Page.IsPostBack"))
+                // The qualified form is matched by its shape, so spacing or a different receiver
+                // takes this branch too.
+                if((declaration.Parent as MemberAccessExpressionSyntax)?.Name == declaration)
                 {
                     var memberPostback = (declaration.Parent as MemberAccessExpressionSyntax);
                     var Newname = ("RequestHelper");
@@ -58,7 +58,7 @@ namespace Peltaren.Custom_Methods.Code_Fix
                     // The parentheses are folded into the identifier text, so the result prints as
                     // a call but parses as a name until the document is reparsed.
                     var reverseCharIdentifier = SyntaxFactory.MemberAccessExpression(SyntaxKind.SimpleMemberAccessExpression, helperName, SyntaxFactory.IdentifierName("IsPostBack()"));
-                    // The whole member access is replaced, not only the identifier, so the "Page"
+                    // The whole member access is replaced, not only the identifier, so the
                     // receiver disappears.
                     newRoot = root.ReplaceNode(memberPostback, reverseCharIdentifier);
                 }

@@ -73,20 +73,20 @@ namespace CodingRules.CSharp.Analyzerers
                 return;
             }
 
-            DiagnosticDescriptor rul = null;
+            DiagnosticDescriptor rule = null;
             // A name that starts lowercase holds a lowercase letter, so a name gets at most one of
             // the two diagnostics.
             if (Char.IsLower(type.Name[0]))
             {
-                rul = Rule;
+                rule = Rule;
             }
             else if (type.Name.ToCharArray().All(Char.IsUpper) && !Acronyms.Contains(type.Name))
             {
-                rul = Rule1;
+                rule = Rule1;
             }
-            if (rul != null)
+            if (rule != null)
             {
-                context.ReportDiagnostic(Diagnostic.Create(rul, type.Locations[0], type.Name));
+                context.ReportDiagnostic(Diagnostic.Create(rule, type.Locations[0], type.Name));
             }
         }
     }

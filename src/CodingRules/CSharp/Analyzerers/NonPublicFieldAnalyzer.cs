@@ -66,7 +66,7 @@ namespace CodingRules.CSharp.Analyzerers
                 return;
             }
 
-            DiagnosticDescriptor rul = null;
+            DiagnosticDescriptor rule = null;
             // The spellings that NonPublicFieldCodeFixProvider maps to a fixed name.
             switch (field.Name)
             {
@@ -107,18 +107,18 @@ namespace CodingRules.CSharp.Analyzerers
                 case "Whitespace":
                 case "writable":
                 case "Writeable":
-                    rul = Rule1;
+                    rule = Rule1;
                     break;
             }
             // Only names that matched no listed spelling reach this check, so a name gets at most
             // one of the two diagnostics.
-            if (rul == null && !(field.Name.Length > 1 && field.Name[0] == 'm' && char.IsUpper(field.Name[1])))
+            if (rule == null && !(field.Name.Length > 1 && field.Name[0] == 'm' && char.IsUpper(field.Name[1])))
             {
-                rul = Rule;
+                rule = Rule;
             }
-            if (rul != null)
+            if (rule != null)
             {
-                context.ReportDiagnostic(Diagnostic.Create(rul, field.Locations[0], field.Name));
+                context.ReportDiagnostic(Diagnostic.Create(rule, field.Locations[0], field.Name));
             }
         }
     }

@@ -79,16 +79,16 @@ namespace CodingRules.CSharp.Analyzerers
         private void AnalyzeParameter(SymbolAnalysisContext context)
         {
             // Parameters is empty for a method with none, and the loop then reports nothing.
-            var paras = ((IMethodSymbol) context.Symbol).Parameters;
-            for (var index = 0; index < paras.Length; index++)
+            var parameters = ((IMethodSymbol) context.Symbol).Parameters;
+            for (var index = 0; index < parameters.Length; index++)
             {
-                if (paras[index].Kind == SymbolKind.Parameter || paras[index].Kind == SymbolKind.Local)
+                if (parameters[index].Kind == SymbolKind.Parameter || parameters[index].Kind == SymbolKind.Local)
                 {
-                    DiagnosticDescriptor rul = null;
+                    DiagnosticDescriptor rule = null;
                     // The match is exact and case-sensitive. Every listed name, whichever
                     // spelling, is reported under the compound-word rule, so "Id" and "ID" get the
                     // same diagnostic.
-                    switch (paras[index].Name)
+                    switch (parameters[index].Name)
                     {
                         case "EMail":
                         case "Email":
@@ -129,21 +129,21 @@ namespace CodingRules.CSharp.Analyzerers
                         case "Callback":
                         case "Canceled":
                         case "Cancelled":
-                            rul = Rule1;
+                            rule = Rule1;
                             break;
                     }
                     // Only names that matched no listed spelling reach this check, so a name gets
                     // at most one of the two diagnostics.
-                    if (rul == null && (Char.IsUpper(paras[index].Name[0]) || paras[index].Name.ToCharArray().All(Char.IsUpper)))
+                    if (rule == null && (Char.IsUpper(parameters[index].Name[0]) || parameters[index].Name.ToCharArray().All(Char.IsUpper)))
                     {
-                        rul = Rule;
+                        rule = Rule;
                     }
-                    if (rul != null)
+                    if (rule != null)
                     {
                         // The diagnostic goes on the parameter's first source location, and its
                         // name fills the message format.
-                        var diagnostic = Diagnostic.Create(rul,
-                            paras[index].Locations[0], paras[index].Name);
+                        var diagnostic = Diagnostic.Create(rule,
+                            parameters[index].Locations[0], parameters[index].Name);
 
                         context.ReportDiagnostic(diagnostic);
                     }

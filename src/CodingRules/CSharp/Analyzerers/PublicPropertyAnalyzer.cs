@@ -86,7 +86,7 @@ namespace CodingRules.CSharp.Analyzerers
                 return;
             }
 
-            DiagnosticDescriptor rul = null;
+            DiagnosticDescriptor rule = null;
             // The spellings that PublicPropertyCodeFixProvider maps to a fixed name.
             switch (property.Name)
             {
@@ -127,22 +127,22 @@ namespace CodingRules.CSharp.Analyzerers
                 case "Whitespace":
                 case "writable":
                 case "Writeable":
-                    rul = Rule2;
+                    rule = Rule2;
                     break;
             }
             // The compound word wins, then the "Is" prefix of a bool, then the casing, so a name
             // gets at most one diagnostic.
-            if (rul == null && property.Type.SpecialType == SpecialType.System_Boolean && !property.Name.Contains("Is"))
+            if (rule == null && property.Type.SpecialType == SpecialType.System_Boolean && !property.Name.Contains("Is"))
             {
-                rul = Rule1;
+                rule = Rule1;
             }
-            if (rul == null && char.IsLower(property.Name[0]))
+            if (rule == null && char.IsLower(property.Name[0]))
             {
-                rul = Rule;
+                rule = Rule;
             }
-            if (rul != null)
+            if (rule != null)
             {
-                context.ReportDiagnostic(Diagnostic.Create(rul, property.Locations[0], property.Name));
+                context.ReportDiagnostic(Diagnostic.Create(rule, property.Locations[0], property.Name));
             }
         }
     }

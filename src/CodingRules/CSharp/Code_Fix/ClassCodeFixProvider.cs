@@ -34,7 +34,7 @@ namespace CodingRules.CSharp.Code_Fix
 
             var token = root.FindToken(diagnosticSpan.Start);
 
-            var title = "Class";
+            string title;
 
             if (diagnostic.Id.Equals("ClassStruct"))
             {
@@ -76,8 +76,6 @@ namespace CodingRules.CSharp.Code_Fix
             var check12 = !message.Equals("CLR");
             var check13 = !message.Equals("URL");
 
-            message = $"{message}";
-
             if (check3 && check4 && check5 && check6 && check7 && check8 && check9 && check10 && check11 && check12 && check13)
             {
                 // An all-capital name is recased to one capital and the rest lowercase, e.g.
@@ -88,11 +86,11 @@ namespace CodingRules.CSharp.Code_Fix
                 var firstUpper = $"{Char.ToUpper(message[0])}{message.Substring(1).ToLower()}";
 
                 if (allUpper)
-                    message = $"{firstUpper}";
+                    message = firstUpper;
                 else
                 {
                     var secondUpper = $"{Char.ToUpper(message[0])}{message.Substring(1)}";
-                    message = $"{secondUpper}";
+                    message = secondUpper;
                 }
             }
 
@@ -100,11 +98,11 @@ namespace CodingRules.CSharp.Code_Fix
             var semanticModel = await document.GetSemanticModelAsync(cancellationToken);
             // The token's parent must be a declaration node for a symbol to be returned for the
             // rename.
-            var classDecl = semanticModel.GetDeclaredSymbol(declaration.Parent, cancellationToken);
+            var symbol = semanticModel.GetDeclaredSymbol(declaration.Parent, cancellationToken);
 
             var solution = document.Project.Solution;
             // Renaming through the solution also updates references in other documents.
-            solution = await Renamer.RenameSymbolAsync(solution, classDecl, message, solution.Workspace.Options, cancellationToken);
+            solution = await Renamer.RenameSymbolAsync(solution, symbol, message, solution.Workspace.Options, cancellationToken);
             return solution;
         }
 

@@ -71,7 +71,7 @@ namespace CodingRules.CSharp.Code_Fix
                     if (pamet == 0)
                     {
                         pamet = match.Index;
-                        str = String.Format("{0}", str+retezec.Substring(0, pamet).ToUpper()+"_");
+                        str = str+retezec.Substring(0, pamet).ToUpper()+"_";
                         match = match.NextMatch();
                         // Setting i to pamet - 1 makes the loop resume at the capital after its
                         // increment. The loop counter only bounds the work, and the regex matches
@@ -83,7 +83,7 @@ namespace CodingRules.CSharp.Code_Fix
                         pamet2 = match.Index;
                         // Here i equals pamet, so the length is pamet2 - pamet. "Value" is taken
                         // from 3 to 8 and becomes "VALUE_".
-                        str = String.Format("{0}", str+retezec.Substring(pamet, pamet2-i).ToUpper()+"_");
+                        str = str+retezec.Substring(pamet, pamet2-i).ToUpper()+"_";
                         match = match.NextMatch();
                         pamet = pamet2;
                         i = pamet2 - 1;
@@ -95,13 +95,13 @@ namespace CodingRules.CSharp.Code_Fix
                     // at pamet: "maxValue" gives "MAX_VALUE".
                     if (pamet2 == 0)
                     {
-                        str = String.Format("{0}", str+retezec.Substring(pamet).ToUpper());
+                        str = str+retezec.Substring(pamet).ToUpper();
                         // Setting i to the length ends the loop once the last word is appended.
                         i = retezec.Length;
                     }
                     else
                     {
-                        str = String.Format("{0}", str+retezec.Substring(pamet2).ToUpper());
+                        str = str+retezec.Substring(pamet2).ToUpper();
                         i = retezec.Length;
                     }
                 }
@@ -116,7 +116,7 @@ namespace CodingRules.CSharp.Code_Fix
         {
             var stara = declaration.ValueText;
             //this is how we find the symbol by the SyntaxToken
-            var st = (await document.GetSemanticModelAsync(cancellationToken)).GetDeclaredSymbol(declaration.Parent, cancellationToken);
+            var symbol = (await document.GetSemanticModelAsync(cancellationToken)).GetDeclaredSymbol(declaration.Parent, cancellationToken);
             var puvodni = document.Project.Solution;
             Solution solution;
 
@@ -129,15 +129,14 @@ namespace CodingRules.CSharp.Code_Fix
                 char lowerFirst = Char.ToLower(stara[0]);
                 var nova = lowerFirst.ToString() + stara.Substring(1);
                 var pomocna = MatchUpper(nova); //send to our function
-                var nova2 = String.Format("{0}", pomocna);
                 // The rename updates every reference in the solution, not just this document.
-                solution = await Microsoft.CodeAnalysis.Rename.Renamer.RenameSymbolAsync(puvodni, st, nova2, puvodni.Workspace.Options, cancellationToken);
+                solution = await Microsoft.CodeAnalysis.Rename.Renamer.RenameSymbolAsync(puvodni, symbol, pomocna, puvodni.Workspace.Options, cancellationToken);
             }
             else
             {
-                var nova = String.Format("{0}",stara.ToUpper());
+                var nova = stara.ToUpper();
                 //here we do the actual renaming
-                solution = await Microsoft.CodeAnalysis.Rename.Renamer.RenameSymbolAsync(puvodni, st, nova, puvodni.Workspace.Options, cancellationToken);
+                solution = await Microsoft.CodeAnalysis.Rename.Renamer.RenameSymbolAsync(puvodni, symbol, nova, puvodni.Workspace.Options, cancellationToken);
             }
 
             //and now we return the solution - renamed symbol in the entire solution.

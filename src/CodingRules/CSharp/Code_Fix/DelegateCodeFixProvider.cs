@@ -51,9 +51,9 @@ namespace CodingRules.CSharp.Code_Fix
             // An all-capitals name is recased: "CLICK" becomes "ClickEventHandler".
             if (original.ToCharArray().All(char.IsUpper))
             {
-                char lowerFirst = Char.ToUpper(original[0]);
-                var maha = lowerFirst.ToString() + original.Substring(1).ToLower();
-                final = String.Format("{0}EventHandler", maha);
+                char upperFirst = Char.ToUpper(original[0]);
+                var capitalized = upperFirst.ToString() + original.Substring(1).ToLower();
+                final = String.Format("{0}EventHandler", capitalized);
             }
             else if(original.EndsWith("Delegate"))
             {
@@ -61,16 +61,16 @@ namespace CodingRules.CSharp.Code_Fix
                 // "Delegate" plus the first letter. "clickDelegate" (13) takes "lick" and gives
                 // "ClickEventHandler".
                 int index = original.Length - 9;
-                char lowerFirst = Char.ToUpper(original[0]);
-                final = String.Format("{0}EventHandler", lowerFirst.ToString() + original.Substring(1, index));
+                char upperFirst = Char.ToUpper(original[0]);
+                final = String.Format("{0}EventHandler", upperFirst.ToString() + original.Substring(1, index));
             }
             else
             {
                // Other names keep their casing apart from the first letter: "click" becomes
                // "ClickEventHandler". A name already ending in "EventHandler" gets the suffix
                // again.
-               char lowerFirst = Char.ToUpper(original[0]);
-               final = String.Format("{0}EventHandler", lowerFirst.ToString() + original.Substring(1));
+               char upperFirst = Char.ToUpper(original[0]);
+               final = String.Format("{0}EventHandler", upperFirst.ToString() + original.Substring(1));
             }
 
             var semanticModel = await document.GetSemanticModelAsync(cancellationToken);

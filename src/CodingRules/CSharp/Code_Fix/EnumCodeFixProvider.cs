@@ -67,8 +67,7 @@ namespace CodingRules.CSharp.Code_Fix
             // to the other branch.
             if (name.ToCharArray().All(char.IsUpper))
             {
-                var value1 = char.ToUpper(name[0]);
-                value = value1 + name.Substring(1).ToLower();
+                value = char.ToUpper(name[0]) + name.Substring(1).ToLower();
                 name = $"{value}Enum";
             }
             else
@@ -85,9 +84,9 @@ namespace CodingRules.CSharp.Code_Fix
             var optionSet = originalSolution.Workspace.Options;
             // Renamer updates the declaration and every reference in the solution, using the
             // workspace's current options.
-            var newSulution = await Renamer.RenameSymbolAsync(originalSolution, symbol, name, optionSet, cancellationToken);
+            var newSolution = await Renamer.RenameSymbolAsync(originalSolution, symbol, name, optionSet, cancellationToken);
 
-            return newSulution;
+            return newSolution;
 
         }
         #endregion

@@ -65,8 +65,7 @@ namespace CodingRules.CSharp.Code_Fix
             // "Key", then "TKey". A single capital such as "K" stays "K", giving "TK".
             if (name.ToCharArray().All(char.IsUpper))
             {
-                var value1 = char.ToUpper(name[0]);
-                value = value1 + name.Substring(1).ToLower();
+                value = char.ToUpper(name[0]) + name.Substring(1).ToLower();
                 name = $"T{value}";
             }
             else
@@ -82,9 +81,9 @@ namespace CodingRules.CSharp.Code_Fix
             var originalSolution = document.Project.Solution;
             var optionSet = originalSolution.Workspace.Options;
             // The rename reaches every use of the type parameter, not only its declaration.
-            var newSulution = await Renamer.RenameSymbolAsync(originalSolution, symbol, name, optionSet, cancellationToken);
+            var newSolution = await Renamer.RenameSymbolAsync(originalSolution, symbol, name, optionSet, cancellationToken);
 
-            return newSulution;
+            return newSolution;
 
         }
         #endregion

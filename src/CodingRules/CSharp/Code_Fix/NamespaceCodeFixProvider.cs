@@ -61,10 +61,9 @@ namespace CodingRules.CSharp.Code_Fix
 		{
 			var name = declaration.ValueText;
 			// Upper-cases the first letter and keeps the rest, so "myCompany" becomes "MyCompany".
-			var lowerName = char.ToUpper(name[0]) + name.Substring(1);
-		    var newName = string.Format("{0}", lowerName);
+			var newName = char.ToUpper(name[0]) + name.Substring(1);
             
-		    var sem = (await document.GetSemanticModelAsync(cancellationToken));
+		    var sem = await document.GetSemanticModelAsync(cancellationToken);
 		    // Uses GetSymbolInfo on the token's parent, so the fix renames whatever symbol that
 		    // name refers to.
 		    var symbol = sem.GetSymbolInfo(declaration.Parent, cancellationToken).Symbol;

@@ -158,7 +158,7 @@ namespace CodingRules.CSharp.Code_Fix
 		        }
 		    }
             
-		    var sem = (await document.GetSemanticModelAsync(cancellationToken));
+		    var sem = await document.GetSemanticModelAsync(cancellationToken);
 		    // GetDeclaredSymbol on the token's parent expects the field's variable declarator, so
 		    // the diagnostic must start on the field name.
 		    var symbol = sem.GetDeclaredSymbol(declaration.Parent, cancellationToken);

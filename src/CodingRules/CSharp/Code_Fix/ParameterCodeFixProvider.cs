@@ -149,7 +149,7 @@ namespace CodingRules.CSharp.Code_Fix
                 var isUppercase = text.ToCharArray().All(char.IsUpper);
                 if (isUppercase)
                 {
-                    updateName = string.Format("{0}", text.ToLower());
+                    updateName = text.ToLower();
                 }
                 else 
                 {
@@ -157,7 +157,7 @@ namespace CodingRules.CSharp.Code_Fix
                     // "MaxCount" becomes "maxCount".
                     char lCaseFirst = char.ToLower(text[0]);
                     string sufix = text.Substring(1);
-                    updateName = string.Format("{0}{1}", lCaseFirst, sufix);;
+                    updateName = string.Format("{0}{1}", lCaseFirst, sufix);
 
                 }
 
@@ -168,7 +168,7 @@ namespace CodingRules.CSharp.Code_Fix
 
             // The token's parent is the declaring node, which is what GetDeclaredSymbol resolves
             // to a symbol.
-            var typeSymbol = semanticModel.GetDeclaredSymbol(declaration.Parent, cancellationToken);
+            var symbol = semanticModel.GetDeclaredSymbol(declaration.Parent, cancellationToken);
 
 
             var oldSolution = document.Project.Solution;
@@ -177,7 +177,7 @@ namespace CodingRules.CSharp.Code_Fix
             var optionSet = oldSolution.Workspace.Options;
             // The symbol is renamed rather than the token, so every reference across the solution
             // is updated as well.
-            var changedSolution = await Renamer.RenameSymbolAsync(document.Project.Solution, typeSymbol, updateName, optionSet, cancellationToken);
+            var changedSolution = await Renamer.RenameSymbolAsync(document.Project.Solution, symbol, updateName, optionSet, cancellationToken);
 
             return changedSolution;
         }

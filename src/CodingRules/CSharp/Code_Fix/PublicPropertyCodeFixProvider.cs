@@ -37,11 +37,9 @@ namespace CodingRules.CSharp.Code_Fix
             var root = await context.Document.GetSyntaxRootAsync(context.CancellationToken).ConfigureAwait(false);
 
             var diagnostic = context.Diagnostics.First();
-            var diagnosticSpan = diagnostic.Location.SourceSpan;
             // The token at the diagnostic's start is taken as the property identifier. Only the
             // first diagnostic is fixed per call.
             var token = root.FindToken(diagnostic.Location.SourceSpan.Start);
-            var node = root.FindNode(diagnosticSpan);
 
 
 
@@ -60,7 +58,7 @@ namespace CodingRules.CSharp.Code_Fix
             char fUpper = char.ToUpper(text[0]);
             // This is the Pascal fallback: the first character is upper-cased and the rest kept,
             // so "maxCount" becomes "MaxCount".
-            string restLower = fUpper + text.Substring(1);
+            string pascalName = fUpper + text.Substring(1);
 
 
             // The boolean branch is chosen by the property's type, as the analyzer chooses it.
@@ -171,10 +169,10 @@ namespace CodingRules.CSharp.Code_Fix
                     // Only names whose Pascal fallback does not contain "Is" (case-sensitive,
                     // anywhere in the name) get the prefix, so "active" becomes "IsActive" and
                     // "isActive" becomes "IsActive".
-                    updateName = restLower;
-                    if (!restLower.Contains("Is"))
+                    updateName = pascalName;
+                    if (!pascalName.Contains("Is"))
                     {
-                        updateName = string.Format("Is{0}", restLower);
+                        updateName = string.Format("Is{0}", pascalName);
                     }
                 }
             }
@@ -261,7 +259,7 @@ namespace CodingRules.CSharp.Code_Fix
                 // Any name not in the table takes the Pascal fallback, so "count" becomes "Count".
                 if (updateName == "")
                 {
-                    updateName = string.Format("{0}", restLower);
+                    updateName = pascalName;
                 }
             }
 
@@ -270,7 +268,7 @@ namespace CodingRules.CSharp.Code_Fix
 
             // The token's parent is the property declaration, so GetDeclaredSymbol yields the
             // property symbol that Renamer needs.
-            var typeSymbol = semanticModel.GetDeclaredSymbol(declaration.Parent, cancellationToken);
+            var symbol = semanticModel.GetDeclaredSymbol(declaration.Parent, cancellationToken);
 
 
             var oldSolution = document.Project.Solution;
@@ -279,7 +277,7 @@ namespace CodingRules.CSharp.Code_Fix
             var optionSet = oldSolution.Workspace.Options;
             // The rename goes through Renamer, so every reference to the property across the
             // solution is updated, not just the declaration.
-            var changedSolution = await Renamer.RenameSymbolAsync(document.Project.Solution, typeSymbol, updateName, optionSet, cancellationToken);
+            var changedSolution = await Renamer.RenameSymbolAsync(document.Project.Solution, symbol, updateName, optionSet, cancellationToken);
 
             return changedSolution;
         }

@@ -47,13 +47,13 @@ namespace Peltaren.Custom_Methods.Code_Fix
             var root = await context.Document.GetSyntaxRootAsync(context.CancellationToken).ConfigureAwait(false);
 
             //Declare root diagnostics
-            var diagnostics = context.Diagnostics.First();
+            var diagnostic = context.Diagnostics.First();
 
             //get the identifier node and store in token variable
-            var token = root.FindToken(diagnostics.Location.SourceSpan.Start).Parent.AncestorsAndSelf(true).OfType<IdentifierNameSyntax>().Last();
+            var identifier = root.FindToken(diagnostic.Location.SourceSpan.Start).Parent.AncestorsAndSelf(true).OfType<IdentifierNameSyntax>().Last();
 
             //Register Code Fix 
-            context.RegisterCodeFix(CodeAction.Create(title, c => Browser(context.Document, token, c), title), diagnostics);
+            context.RegisterCodeFix(CodeAction.Create(title, c => Browser(context.Document, identifier, c), title), diagnostic);
         }
 
         //Method responsible for replacing the Browser access with the helper call
@@ -77,9 +77,9 @@ namespace Peltaren.Custom_Methods.Code_Fix
                 // so the new node prints as a call but is parsed as an identifier until the
                 // document is reparsed.
                 SimpleNameSyntax simpleName = SyntaxFactory.IdentifierName("GetBrowser()");
-                // Replacing the whole text of the identifier with the helper name always yields
-                // "BrowserHelper", so "Request.Browser" becomes "BrowserHelper.GetBrowser()".
-                IdentifierNameSyntax replacementNode = SyntaxFactory.IdentifierName($@"{declaration.ToString().Replace(declaration.ToString(), $@"{name}")}");
+                // The identifier becomes "BrowserHelper", so "Request.Browser" becomes
+                // "BrowserHelper.GetBrowser()".
+                IdentifierNameSyntax replacementNode = SyntaxFactory.IdentifierName(name);
                    
                    
                 // The new access replaces the entire parent expression, so any qualifier in front

@@ -48,13 +48,13 @@ namespace Peltaren.Custom_Methods.Code_Fix
             var root = await context.Document.GetSyntaxRootAsync(context.CancellationToken).ConfigureAwait(false);
 
             //Declare root diagnostics
-            var diagnostics = context.Diagnostics.First();
+            var diagnostic = context.Diagnostics.First();
 
             //get the identifier node and store in token variable
-            var token = root.FindToken(diagnostics.Location.SourceSpan.Start).Parent.AncestorsAndSelf(true).OfType<IdentifierNameSyntax>().First();
+            var identifier = root.FindToken(diagnostic.Location.SourceSpan.Start).Parent.AncestorsAndSelf(true).OfType<IdentifierNameSyntax>().First();
 
             //Register Code Fix 
-            context.RegisterCodeFix(CodeAction.Create(title, c => Callback(context.Document, token, c), title), diagnostics);
+            context.RegisterCodeFix(CodeAction.Create(title, c => Callback(context.Document, identifier, c), title), diagnostic);
         }
 
         //Method responsible for replacing the IsCallback access with the helper call
@@ -67,7 +67,7 @@ namespace Peltaren.Custom_Methods.Code_Fix
             var name = declaration.Identifier.ValueText;
             // Starts as the identifier text so it has a value on every path, and is overwritten
             // with the helper name before use.
-            var namespaceName = name;
+            var typeName = name;
 
             //If the identifier refers to IsCallback
             if (name.Contains("IsCallback"))
@@ -76,34 +76,33 @@ namespace Peltaren.Custom_Methods.Code_Fix
                 if((declaration.Parent as MemberAccessExpressionSyntax)?.Name == declaration)
                 {
                     // Get the Access Expression
-                    var memberAccessNode1 = declaration.Parent as MemberAccessExpressionSyntax;
+                    var memberAccess = declaration.Parent as MemberAccessExpressionSyntax;
                     // Both branches set the same helper name, so "Page.IsCallback" and a bare
                     // "IsCallback" both end up calling "RequestHelper.IsCallback()".
-                    namespaceName = "RequestHelper";
-                    // Replacing the expression text with itself mapped to the helper name always
-                    // produces "RequestHelper", so the receiver is dropped no matter what it held.
-                    var pageIdentifierName = SyntaxFactory
-                                            .IdentifierName($@"{memberAccessNode1.Expression.ToString().Replace(memberAccessNode1.Expression.ToString(), $@"{namespaceName}")}");
+                    typeName = "RequestHelper";
+                    // The receiver becomes "RequestHelper", so it is dropped no matter what it held.
+                    var helperName = SyntaxFactory
+                                            .IdentifierName(typeName);
 
                     // The parentheses sit inside the identifier text, so the output only reads as
                     // a method call once the tree is printed and parsed again.
                     var replacementNode = SyntaxFactory
                                         .MemberAccessExpression(
                                                                 SyntaxKind.SimpleMemberAccessExpression,
-                                                                pageIdentifierName,
+                                                                helperName,
                                                                 SyntaxFactory.IdentifierName("IsCallback()"));
 
                     // ReplaceToken
-                    root = root.ReplaceNode(memberAccessNode1, replacementNode);
+                    root = root.ReplaceNode(memberAccess, replacementNode);
                 }
                 else 
                 {
                     //Get the replacement node
-                    namespaceName = "RequestHelper";
+                    typeName = "RequestHelper";
                     // Replacing the identifier's own text with the helper name turns "IsCallback"
                     // into "RequestHelper"; the member access then appends the call.
                     var replacementNode = SyntaxFactory
-                                         .IdentifierName($@"{declaration.ToString().Replace(name, $@"{namespaceName}")}");
+                                         .IdentifierName(declaration.ToString().Replace(name, typeName));
                     //Get the member access node
                     var memberAccessNode = SyntaxFactory
                                             .MemberAccessExpression(

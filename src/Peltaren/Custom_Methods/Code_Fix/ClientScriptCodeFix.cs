@@ -36,38 +36,38 @@ namespace Peltaren.Custom_Methods.Code_Fix {
             // Last() takes the outermost member access around the diagnostic start, so a chain
             // like this.Page.ClientScript.RegisterStartupScript is replaced as a whole, not just
             // its inner part.
-            var token = root.FindToken(diagnostic.Location.SourceSpan.Start)
+            var memberAccess = root.FindToken(diagnostic.Location.SourceSpan.Start)
             .Parent.AncestorsAndSelf()
             .OfType<MemberAccessExpressionSyntax>()
             .Last();
 
             // The title doubles as equivalence key, which lets fix-all group these actions.
-            context.RegisterCodeFix(CodeAction.Create(title, c => Client(context.Document, token, c), title), diagnostic);
+            context.RegisterCodeFix(CodeAction.Create(title, c => Client(context.Document, memberAccess, c), title), diagnostic);
         }
 
         async private Task<Solution> Client(Document document, MemberAccessExpressionSyntax declaration, CancellationToken c) {
             var root = await document.GetSyntaxRootAsync(c);
 
-            string Decl = declaration.ToString();
-            string newString = Decl;
+            string declarationText = declaration.ToString();
+            string newString = declarationText;
             // Matching is on source text, so spacing or aliasing that changes the text skips the
             // rewrite and the solution comes back unchanged.
-            if (Decl.Contains("ClientScript.RegisterArrayDeclaration") || Decl.Contains("ClientScript.RegisterClientScriptBlock") ||
-                Decl.Contains("ClientScript.RegisterClientScriptInclude") || Decl.Contains("ClientScript.RegisterStartupScript")) {
+            if (declarationText.Contains("ClientScript.RegisterArrayDeclaration") || declarationText.Contains("ClientScript.RegisterClientScriptBlock") ||
+                declarationText.Contains("ClientScript.RegisterClientScriptInclude") || declarationText.Contains("ClientScript.RegisterStartupScript")) {
 
                 newString = "ScriptHelper";
-                // Replacing the whole text with newString leaves just "ScriptHelper", so every
-                // receiver before the method name is dropped.
-                ExpressionSyntax Syntax0 = SyntaxFactory.IdentifierName(declaration.ToString().Replace(declaration.ToString(), newString));
+                // The whole receiver becomes "ScriptHelper", so every receiver before the method
+                // name is dropped.
+                ExpressionSyntax helperName = SyntaxFactory.IdentifierName(newString);
                 // Only the method name is kept; the argument list is outside the replaced node and
                 // stays as written.
-                SimpleNameSyntax Syntax1 = SyntaxFactory.IdentifierName(declaration.Name.ToString());
-                MemberAccessExpressionSyntax Syntax2 = SyntaxFactory.MemberAccessExpression(Microsoft.CodeAnalysis.CSharp.SyntaxKind.SimpleMemberAccessExpression, Syntax0, Syntax1);
+                SimpleNameSyntax methodName = SyntaxFactory.IdentifierName(declaration.Name.ToString());
+                MemberAccessExpressionSyntax replacementNode = SyntaxFactory.MemberAccessExpression(Microsoft.CodeAnalysis.CSharp.SyntaxKind.SimpleMemberAccessExpression, helperName, methodName);
 
-                root = root.ReplaceNode(declaration, Syntax2);
+                root = root.ReplaceNode(declaration, replacementNode);
 
             }
-            var semanticModel = await document.GetSemanticModelAsync(c);
+            await document.GetSemanticModelAsync(c);
 
             return document.WithSyntaxRoot(root).Project.Solution;
         }

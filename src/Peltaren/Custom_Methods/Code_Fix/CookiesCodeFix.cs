@@ -34,44 +34,44 @@ namespace Peltaren.Custom_Methods.Code_Fix {
             var diagnostic = context.Diagnostics.First();
             // First() takes the innermost member access around the diagnostic start, so in
             // Request.Cookies["id"].Value only Request.Cookies is replaced.
-            var token = root.FindToken(diagnostic.Location.SourceSpan.Start)
+            var memberAccess = root.FindToken(diagnostic.Location.SourceSpan.Start)
             .Parent.AncestorsAndSelf()
             .OfType<MemberAccessExpressionSyntax>()
             .First();
 
             // The title doubles as equivalence key, which lets fix-all group these actions.
-            context.RegisterCodeFix(CodeAction.Create(title, c => Cookie(context.Document, token, c), title), diagnostic);
+            context.RegisterCodeFix(CodeAction.Create(title, c => Cookie(context.Document, memberAccess, c), title), diagnostic);
         }
 
         async private Task<Solution> Cookie(Document document, MemberAccessExpressionSyntax declaration, CancellationToken c) {
             var root = await document.GetSyntaxRootAsync(c);
 
-            string Decl = declaration.ToString();
+            string declarationText = declaration.ToString();
 
-            string newString0 = Decl;
+            string typeName = declarationText;
             // Stays empty unless a branch matches; when neither text is found the root is left as
             // it was.
-            string newString1 = "";
+            string memberName = "";
             // Request is tested before Response, so text containing both is mapped to
             // RequestCookies only.
-            if(Decl.Contains("Request.Cookies")) {
-                newString0 = "CookieHelper";
-                newString1 = "RequestCookies";
-                // The whole matched text becomes "CookieHelper"; with the indexer outside the
-                // node, Request.Cookies["id"] turns into CookieHelper.RequestCookies["id"].
-                ExpressionSyntax Syntax3 = SyntaxFactory.IdentifierName(declaration.ToString().Replace(declaration.ToString(), newString0));
-                SimpleNameSyntax Syntax4 = SyntaxFactory.IdentifierName(newString1);
-                MemberAccessExpressionSyntax Syntax5 = SyntaxFactory.MemberAccessExpression(Microsoft.CodeAnalysis.CSharp.SyntaxKind.SimpleMemberAccessExpression, Syntax3, Syntax4);
-                root = root.ReplaceNode(declaration, Syntax5);
-            }else if(Decl.Contains("Response.Cookies")) {
-                newString0 = "CookieHelper";
-                newString1 = "ResponseCookies";
-                ExpressionSyntax Syntax3 = SyntaxFactory.IdentifierName(declaration.ToString().Replace(declaration.ToString(), newString0));
-                SimpleNameSyntax Syntax4 = SyntaxFactory.IdentifierName(newString1);
-                MemberAccessExpressionSyntax Syntax5 = SyntaxFactory.MemberAccessExpression(Microsoft.CodeAnalysis.CSharp.SyntaxKind.SimpleMemberAccessExpression, Syntax3, Syntax4);
-                root = root.ReplaceNode(declaration, Syntax5);
+            if(declarationText.Contains("Request.Cookies")) {
+                typeName = "CookieHelper";
+                memberName = "RequestCookies";
+                // The receiver becomes "CookieHelper"; with the indexer outside the node,
+                // Request.Cookies["id"] turns into CookieHelper.RequestCookies["id"].
+                ExpressionSyntax helperName = SyntaxFactory.IdentifierName(typeName);
+                SimpleNameSyntax cookiesName = SyntaxFactory.IdentifierName(memberName);
+                MemberAccessExpressionSyntax replacementNode = SyntaxFactory.MemberAccessExpression(Microsoft.CodeAnalysis.CSharp.SyntaxKind.SimpleMemberAccessExpression, helperName, cookiesName);
+                root = root.ReplaceNode(declaration, replacementNode);
+            }else if(declarationText.Contains("Response.Cookies")) {
+                typeName = "CookieHelper";
+                memberName = "ResponseCookies";
+                ExpressionSyntax helperName = SyntaxFactory.IdentifierName(typeName);
+                SimpleNameSyntax cookiesName = SyntaxFactory.IdentifierName(memberName);
+                MemberAccessExpressionSyntax replacementNode = SyntaxFactory.MemberAccessExpression(Microsoft.CodeAnalysis.CSharp.SyntaxKind.SimpleMemberAccessExpression, helperName, cookiesName);
+                root = root.ReplaceNode(declaration, replacementNode);
             }
-            var semanticModel = await document.GetSemanticModelAsync(c);
+            await document.GetSemanticModelAsync(c);
 
             return document.WithSyntaxRoot(root).Project.Solution;
         }

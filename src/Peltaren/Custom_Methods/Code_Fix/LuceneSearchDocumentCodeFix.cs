@@ -36,9 +36,9 @@ namespace Peltaren.Custom_Methods.Code_Fix
             var diagnostic = context.Diagnostics.First();
             // Walks up from the token at the diagnostic start to the nearest identifier name;
             // First throws if none encloses it.
-            var token = tree.FindToken(diagnostic.Location.SourceSpan.Start).Parent.AncestorsAndSelf(true).OfType<IdentifierNameSyntax>().First();
+            var identifier = tree.FindToken(diagnostic.Location.SourceSpan.Start).Parent.AncestorsAndSelf(true).OfType<IdentifierNameSyntax>().First();
 
-            context.RegisterCodeFix(CodeAction.Create(title, c => Lucene(context.Document, token, c), title), diagnostic);
+            context.RegisterCodeFix(CodeAction.Create(title, c => Lucene(context.Document, identifier, c), title), diagnostic);
         }
 
         async Task<Solution> Lucene(Document document, IdentifierNameSyntax declaration, CancellationToken c)
@@ -46,19 +46,19 @@ namespace Peltaren.Custom_Methods.Code_Fix
             SyntaxNode root = await document.GetSyntaxRootAsync(c);
             SyntaxToken token = declaration.Identifier;
             String name = token.ValueText;
-            String Newname = name;
+            String newName = name;
             SyntaxNode newRoot = root;
             // Any other identifier leaves the tree unchanged, so the action yields the same
             // solution.
             if (name.Equals("LuceneSearchDocument"))
             {
-                Newname = "ISearchDocument";
+                newName = "ISearchDocument";
                 // The text swap keeps any surrounding characters of the identifier and changes
                 // only the type name.
-                IdentifierNameSyntax reverseCharIdentifier = SyntaxFactory.IdentifierName(((object)declaration).ToString().Replace(name, Newname));
-                newRoot = root.ReplaceNode(declaration, reverseCharIdentifier);
+                IdentifierNameSyntax replacementNode = SyntaxFactory.IdentifierName(declaration.ToString().Replace(name, newName));
+                newRoot = root.ReplaceNode(declaration, replacementNode);
             }
-            var model = await document.GetSemanticModelAsync(c);
+            await document.GetSemanticModelAsync(c);
             return document.WithSyntaxRoot(newRoot).Project.Solution;
         }
     }

@@ -31,9 +31,9 @@ namespace Peltaren.Custom_Methods.Code_Fix
             var diagnostic = context.Diagnostics.First();
             // Takes the innermost identifier at the diagnostic start; First throws if none
             // encloses it.
-            var token = tree.FindToken(diagnostic.Location.SourceSpan.Start).Parent.AncestorsAndSelf(true).OfType<IdentifierNameSyntax>().First();
+            var identifier = tree.FindToken(diagnostic.Location.SourceSpan.Start).Parent.AncestorsAndSelf(true).OfType<IdentifierNameSyntax>().First();
 
-            context.RegisterCodeFix(CodeAction.Create(title, c => PostBack(context.Document, token, c), title), diagnostic);
+            context.RegisterCodeFix(CodeAction.Create(title, c => PostBack(context.Document, identifier, c), title), diagnostic);
         }
 
         async Task<Solution> PostBack(Document document, IdentifierNameSyntax declaration, CancellationToken c)
@@ -48,33 +48,29 @@ namespace Peltaren.Custom_Methods.Code_Fix
                 // takes this branch too.
                 if((declaration.Parent as MemberAccessExpressionSyntax)?.Name == declaration)
                 {
-                    var memberPostback = (declaration.Parent as MemberAccessExpressionSyntax);
-                    var Newname = ("RequestHelper");
-                    // Replacing the whole receiver text with the helper name gives just
-                    // "RequestHelper", e.g. "Page.IsPostBack" becomes
+                    var memberAccess = declaration.Parent as MemberAccessExpressionSyntax;
+                    var newName = "RequestHelper";
+                    // The receiver becomes "RequestHelper", e.g. "Page.IsPostBack" becomes
                     // "RequestHelper.IsPostBack()".
-                    IdentifierNameSyntax helperName = SyntaxFactory.IdentifierName(((object)memberPostback.Expression).ToString().Replace(((object)memberPostback.Expression).ToString(),
-                        string.Format("{0}", new object[] { Newname })));
+                    IdentifierNameSyntax helperName = SyntaxFactory.IdentifierName(newName);
                     // The parentheses are folded into the identifier text, so the result prints as
                     // a call but parses as a name until the document is reparsed.
-                    var reverseCharIdentifier = SyntaxFactory.MemberAccessExpression(SyntaxKind.SimpleMemberAccessExpression, helperName, SyntaxFactory.IdentifierName("IsPostBack()"));
+                    var replacementNode = SyntaxFactory.MemberAccessExpression(SyntaxKind.SimpleMemberAccessExpression, helperName, SyntaxFactory.IdentifierName("IsPostBack()"));
                     // The whole member access is replaced, not only the identifier, so the
                     // receiver disappears.
-                    newRoot = root.ReplaceNode(memberPostback, reverseCharIdentifier);
+                    newRoot = root.ReplaceNode(memberAccess, replacementNode);
                 }
                 else
                 {
-                    var Newname = ("RequestHelper");
+                    var newName = "RequestHelper";
                     // A bare "IsPostBack" turns into "RequestHelper", which then gets
                     // ".IsPostBack()" appended.
-                    IdentifierNameSyntax helperName = SyntaxFactory.IdentifierName(((object)declaration).ToString().Replace(name,
-                        string.Format("{0}", new object[] { Newname })));
-                    var reverseCharIdentifier = SyntaxFactory.MemberAccessExpression(SyntaxKind.SimpleMemberAccessExpression, helperName, SyntaxFactory.IdentifierName("IsPostBack()"));
-                    newRoot = root.ReplaceNode(declaration, reverseCharIdentifier);
+                    IdentifierNameSyntax helperName = SyntaxFactory.IdentifierName(declaration.ToString().Replace(name, newName));
+                    var replacementNode = SyntaxFactory.MemberAccessExpression(SyntaxKind.SimpleMemberAccessExpression, helperName, SyntaxFactory.IdentifierName("IsPostBack()"));
+                    newRoot = root.ReplaceNode(declaration, replacementNode);
                 }
             }
-            var model = await document.GetSemanticModelAsync(c);
-            var symbol = document.Project.Solution;
+            await document.GetSemanticModelAsync(c);
             return document.WithSyntaxRoot(newRoot).Project.Solution;
         }
     }

@@ -51,10 +51,10 @@ namespace Peltaren.Custom_Methods.Code_Fix
             var diagnostic = context.Diagnostics.First();
            // Takes the innermost member access that encloses the start of the reported span.
            // First() throws if no member access encloses that token.
-           var test = root.FindToken(diagnostic.Location.SourceSpan.Start).Parent.AncestorsAndSelf(true).OfType<MemberAccessExpressionSyntax>().First();
+           var memberAccess = root.FindToken(diagnostic.Location.SourceSpan.Start).Parent.AncestorsAndSelf(true).OfType<MemberAccessExpressionSyntax>().First();
             context.RegisterCodeFix(
                 CodeAction.Create(title: Title,
-                createChangedSolution: c => Url(context.Document, test, c),
+                createChangedSolution: c => Url(context.Document, memberAccess, c),
                 equivalenceKey: Title),
                 diagnostic);
         }
@@ -71,20 +71,20 @@ namespace Peltaren.Custom_Methods.Code_Fix
         {
             // Get access to the syntax tree root.
             var root = await document.GetSyntaxRootAsync(c);
-            var rootString = declaration.ToString();
-            var replacementString = rootString;
+            var accessText = declaration.ToString();
+            var replacementString = accessText;
             SyntaxNode newRoot = root;
             
             // This is a plain text test on the whole access expression. When it fails, the
             // document is returned with its root unchanged.
-            if (rootString.Contains("Request.URL"))
+            if (accessText.Contains("Request.URL"))
             { 
                 replacementString = "RequestContext";
                 // Everything left of the final name is dropped. For example, "Request.URL.Host"
                 // becomes "RequestContext.Host", and "Request.URL" becomes "RequestContext.URL".
                 var newMemberAccessExpression = SyntaxFactory.MemberAccessExpression(
                     SyntaxKind.SimpleMemberAccessExpression,
-                    SyntaxFactory.IdentifierName(rootString.Replace(rootString, replacementString)),
+                    SyntaxFactory.IdentifierName(replacementString),
                     SyntaxFactory.IdentifierName(declaration.Name.ToString())
                     );
                 // The declaration node comes from the same root, because both are fetched from
@@ -93,7 +93,7 @@ namespace Peltaren.Custom_Methods.Code_Fix
 
             }
 
-            var semanticModel = await document.GetSemanticModelAsync(c);
+            await document.GetSemanticModelAsync(c);
             
             // Return the new solution
             return document.WithSyntaxRoot(newRoot).Project.Solution;
